@@ -17,9 +17,8 @@ namespace Subassembly
 		private static MethodInfo _GetOutputParametersMethod = null;
 		
 		/// <summary>
-		/// Runs once per AppDomain. When the proxy DLL exists but the template does not, it returns
-		/// before InitializeMethods, so every cached MethodInfo stays null and each public call
-		/// then throws NullReferenceException.
+		/// Runs once per AppDomain. When the proxy DLL exists but the template does not, the
+		/// existing proxy is loaded without compiling.
 		/// </summary>
 		static Bordstein_mit_Rundung_und_Mulde_aus_Rechteckpflaster()
 		{
@@ -46,8 +45,6 @@ namespace Subassembly
 					needToCompileProxy = true;
 				}
 			}
-			else
-				return; //template file doesn't exists, so just don't compile.
 			
 			if (needToCompileProxy)
 			{
