@@ -98,7 +98,10 @@ namespace Subassembly
 				System.CodeDom.Compiler.CompilerResults cr = provider.CompileAssemblyFromSource(cp, sourceCodes);
 				if (cr.Errors.HasErrors)
 				{
-					throw new System.ApplicationException("Failed to compile assembly from source!" + cr.Errors.ToString());
+					string errors = "";
+					foreach (System.CodeDom.Compiler.CompilerError error in cr.Errors)
+						errors += Environment.NewLine + error.ToString();
+					throw new System.ApplicationException("Failed to compile assembly from source!" + errors);
 				}
 			}	
 		}
