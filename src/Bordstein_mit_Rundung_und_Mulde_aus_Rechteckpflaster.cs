@@ -70,8 +70,8 @@ namespace Subassembly
 		
 		static void InitializeMethods(string dllFile)
 		{
-			// Every failure here (missing file, missing type, constructor error) is swallowed,
-			// leaving the fields null rather than stopping the type from initialising.
+			// Any failure here (missing or corrupt file, missing type, constructor error) stops the
+			// type from initialising, with the real cause as the inner exception.
 			try {
 				Assembly assembly = Assembly.LoadFrom(dllFile);
 				Type type = assembly.GetType("Autodesk.SubassemblyComposer.CivilRuntime.Bordstein_mit_Rundung_und_Mulde_aus_Rechteckpflaster", true);
@@ -81,7 +81,7 @@ namespace Subassembly
 				_GetOutputParametersMethod = type.GetMethod("GetOutputParameters");
 				_subassemblyProxy = Activator.CreateInstance(type);
 			}
-			catch(Exception){ }
+			catch(Exception e){ throw new System.ApplicationException("Failed to load the proxy " + dllFile, e); }
 		}
 		
 		/// <summary>
