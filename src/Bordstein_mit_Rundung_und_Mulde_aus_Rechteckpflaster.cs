@@ -23,10 +23,10 @@ namespace Subassembly
 		static Bordstein_mit_Rundung_und_Mulde_aus_Rechteckpflaster()
 		{
 			//Create SubassemblyProxy
-			string executableFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+			string assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			// The proxy sits beside this assembly, while the template is looked up beside the host
 			// executable; the two folders can differ.
-			string subassemblyProxyFilePath = Path.Combine(executableFolder, "4f02e3837af44c16bf83a2acffb01c77_Proxy.dll");
+			string subassemblyProxyFilePath = Path.Combine(assemblyFolder, "4f02e3837af44c16bf83a2acffb01c77_Proxy.dll");
 			string toolsFolder = Path.GetDirectoryName(Application.ExecutablePath);
 			string templatePath = Path.Combine(toolsFolder, "ProxyDllTemplate.tpl");
 			bool needToCompileProxy = false;
